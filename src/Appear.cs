@@ -1,0 +1,6 @@
+namespace FaceKYC_UI
+{
+    class Appear
+    {
+    }
+}
