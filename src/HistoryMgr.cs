@@ -45,17 +45,16 @@ namespace FaceKYC_UI
             return (TGMTsqlite.GetInstance().ExecuteNonQuery(query) > 0);
         }
 
-        public bool Delete()
+        public bool Delete(string table = "History")
         {
             // This is a soft delete. It returns true only when a row was updated.
-            string query = string.Format("UPDATE History set isDeleted='1' where id='{0}'", this.id);
+            string query = string.Format("UPDATE {1} set isDeleted='1' where id='{0}'", this.id, table);
             return (TGMTsqlite.GetInstance().ExecuteNonQuery(query) > 0);
         }
 
         public string[] ToArray()
         {
-            // "hh" is a 12-hour clock with no AM/PM, so 14:30:00 shows as 02:30:00.
-            return new string[] { this.id.ToString(), this.fullName, this.timeAppear.ToString("dd/MM/yyyy hh:mm:ss"), this.percent.ToString(), imagePath1, imagePath2, this.elapsed.ToString() };
+            return new string[] { this.id.ToString(), this.fullName, this.timeAppear.ToString("dd/MM/yyyy HH:mm:ss"), this.percent.ToString(), imagePath1, imagePath2, this.elapsed.ToString() };
         }
 
         internal static string EscapeSql(string value)
@@ -87,7 +86,7 @@ namespace FaceKYC_UI
         public void AddAppear(string imagePath, string personID, int percent, int elapsed)
         {
             DateTime date = DateTime.Now;
-            string InsertCols = "personID, " + "timeAppear, " + "percent, " + "imagePath, " + "elapsed";
+            string InsertCols = "personID, " + "timeAppear, " + "percent, " + "imagePath1, " + "elapsed";
             // The personID and imagePath text is escaped. The numbers need no escaping.
             string ParamCols = "'" + History.EscapeSql(personID) + "'" + ",'" + date.ToString("yyyy-MM-dd HH:mm:ss") + "'" + ",'" + percent + "'" + ",'" + History.EscapeSql(imagePath) + "'" + ",'" + elapsed + "'";
             
@@ -147,7 +146,7 @@ namespace FaceKYC_UI
                 {
                     System.IO.File.Delete(history.imagePath2);
                 }
-                if (history.Delete())
+                if (history.Delete("Appear"))
                 {
                     count++;
                 }

@@ -13,7 +13,7 @@ namespace FaceKYC_UI
             TGMTsqlite.GetInstance().ExecuteNonQuery(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql")));
         }
 
-        static int Main(string[] args)
+        public static int Main(string[] args)
         {
             OpenDatabase("db.sqlite3");
             // The command's name and its count of words, so that a command with missing words prints the usage.
